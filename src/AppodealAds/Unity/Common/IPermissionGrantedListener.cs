@@ -1,0 +1,9 @@
+namespace AppodealAds.Unity.Common {
+	/// <summary>
+	/// Each method receives the integer result of a permission request.
+	/// </summary>
+	public interface IPermissionGrantedListener {
+		void writeExternalStorageResponse(int result);
+		void accessCoarseLocationResponse(int result);
+	}
+}
