@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,4 +9,23 @@ public class PurchaseManager : MonoBehaviour
     /// </summary>
     public const string pNoAds = "no_ads";
     public const string pNoAdsGooglePlay = "no_ads";
+
+    private static PurchaseManager instance = null;
+    public static PurchaseManager Instance
+    {
+        get
+        {
+            if (instance == null)
+                instance = FindObjectOfType(typeof(PurchaseManager)) as PurchaseManager;
+            return instance;
+        }
+    }
+
+    /// <summary>
+    /// Asks the store for the product. onBought runs only once the store answers paid.
+    /// </summary>
+    public void BuyNonConsumable(string productId, Action onBought)
+    {
+        AppStore.Purchase(productId, paid => { if (paid) onBought(); });
+    }
 }

@@ -10,7 +10,7 @@ namespace GUI
         void Start()
         {
             TextField = GetComponentInChildren<Text>();
-            TextField.text = LocalizationManager.instance.GetWord("Level") + " " + (SceneManager.GetActiveScene().buildIndex - 2).ToString();
+            TextField.text = LocalizationManager.instance.GetWord("Level") + " " + (SceneManager.GetActiveScene().buildIndex - Game.GameData.Instance.nonLevelScenes + 1).ToString();
         }
     }
 }

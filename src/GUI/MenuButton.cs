@@ -7,7 +7,7 @@ namespace GUI
     {
         public void BackToMenu()
         {
-            SceneManager.LoadScene("SelectLevel");
+            SceneManager.LoadScene("MainMenu");
         }
     }
 }

@@ -8,14 +8,14 @@ namespace GUI
         public void LoadNextLevel()
         {
             Game.SoundManager.Instance.PlayClick();
-            if (SceneManager.GetActiveScene().buildIndex <= SceneManager.sceneCountInBuildSettings - Game.GameData.Instance.nonLevelScenes)
+            if (SceneManager.GetActiveScene().buildIndex + 1 < SceneManager.sceneCountInBuildSettings)
             {
                 SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
                 Game.LevelManager.Instance.paused = false;
             }
             else
             {
-                SceneManager.LoadScene(2);
+                SceneManager.LoadScene(Game.GameData.Instance.nonLevelScenes);
                 Game.LevelManager.Instance.paused = false;
             }
         }

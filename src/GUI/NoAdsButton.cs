@@ -14,7 +14,13 @@ namespace GUI
         }
         public void NoAdsClick()
         {
-
+            PurchaseManager.Instance.BuyNonConsumable(PurchaseManager.pNoAds, OnNoAdsBought);
+        }
+        void OnNoAdsBought()
+        {
+            GameData.Instance.AdsRemoved = true;
+            GameData.Instance.SaveGame();
+            checkNoAds();
         }
         public void checkNoAds()
         {

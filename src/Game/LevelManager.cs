@@ -141,7 +141,7 @@ namespace Game
 			}
 			
 			// Level number is the build index minus the count of non-level scenes. For example,
-			// build index 5 with 3 such scenes gives 2.
+			// build index 7 with 5 such scenes gives 2.
 			switch (SceneManager.GetActiveScene().buildIndex - GameData.Instance.nonLevelScenes) {
 				case 2: Debug.Log("Level2"); break;
 				case 10: Debug.Log("Level10"); break;
