@@ -136,7 +136,7 @@ public class Host
 	}
 
 	// A path that GameObject.Find takes back: "Name[k]" where earlier siblings share the name.
-	static string Path(GameObject go)
+	internal static string Path(GameObject go)
 	{
 		Transform t = go.transform;
 		IEnumerable<Transform> siblings = t.parent == null ? Engine.Live().Where(g => g.transform.parent == null).Select(g => g.transform) : t.parent.children.Where(c => c.gameObject.activeInHierarchy);
@@ -229,6 +229,10 @@ public class Host
 		GameObject one = Panel("1Player", canvas, true, typeof(StartGamePanel)), two = Panel("2Players", canvas, true, typeof(StartGamePanel));
 		foreach (string key in new[] { "Continue", "Levels", "Endless", "Back" }) Button(key, one, key);
 		foreach (string key in new[] { "PvP", "Endless", "Back" }) Button(key, two, key);
+		// Awake hides the exit panel before LanguageButton gathers the LocaleStrings that stay shown.
+		GameObject exit = Panel("Exit", canvas, false, typeof(ExitPanel));
+		Label(exit, "ExitQuestion", "ExitQuestion");
+		Button("Exit", exit, "Exit");
 		GameObject options = Panel("Options", canvas, true, typeof(SettingsPanel));
 		SettingsPanel settingsPanel = options.GetComponent<SettingsPanel>();
 		settingsPanel.musicTumbler = Tumbler("Music", options, GUI.Tumbler.TumblerTypes.musicTumbler, "On", "Off");
@@ -251,9 +255,6 @@ public class Host
 		selector.levelsSprites = LevelNames.Select(S).ToArray();
 		selector.scroll = Ui("Scroll", levels, typeof(Scrollbar)).GetComponent<Scrollbar>();
 		Button("Back", levels, "Back");
-		GameObject exit = Panel("Exit", canvas, false, typeof(ExitPanel));
-		Label(exit, "ExitQuestion", "ExitQuestion");
-		Button("Exit", exit, "Exit");
 		MainMenu menu = main.GetComponent<MainMenu>();
 		menu._1PlayerPanel = P(one);
 		menu._2PlayersPanel = P(two);
@@ -311,7 +312,7 @@ public class Host
 		return go.GetComponent<Selector>();
 	}
 
-	/// <summary>One builder for every level: campaign levels place enemies, a mine and spikes.</summary>
+	/// <summary>One builder for every level: campaign level N places N enemies, the first armed, a mine, and spikes from level 2 on.</summary>
 	void Level(int mode, int enemies)
 	{
 		Managers();
@@ -373,10 +374,11 @@ public class Host
 		if (mode != Campaign) return;
 		for (int i = 0; i < enemies; i++)
 			Object.Instantiate(Fighter("Thug", typeof(EnemyAI), "Enemy", 1, i == 0 ? weapons[1] : null), new Vector3(4 + 3 * i, -2), Quaternion.identity).name = "Enemy" + (i + 1);
-		GameObject mine = Wall("Mine", -2, -3.5f, 1, 1);
+		GameObject mine = Wall("Mine", -4, -3.5f, 1, 1);
 		mine.tag = "Untagged";
 		mine.AddComponent<Explosive>().bloodParticlesPrefab = blood;
 		mine.GetComponent<Explosive>().explosionPrefab = Prefab(Go("Explosion", null));
+		if (enemies < 2) return;
 		GameObject spikes = Wall("Spikes", 1, -1, 1, 6);
 		spikes.tag = "Spikes";
 		Dealer(spikes.AddComponent<DamageDealer>(), DamageDealer.elements.spikes, 50);
@@ -441,6 +443,7 @@ public class Host
 			GameObject part = Go(p.name, root, typeof(Rigidbody2D), typeof(Collider2D), p.part == DamageReceiver.elements.head ? typeof(SpriteRenderer) : typeof(LineRenderer), typeof(StickPart), typeof(DamageReceiver), typeof(DamageDealer));
 			part.transform.localPosition = new Vector3(p.x, p.y);
 			part.GetComponent<Rigidbody2D>().drag = 2;
+			part.GetComponent<Collider2D>().size = new Vector2(0.4f, 0.4f);
 			part.GetComponent<DamageReceiver>().body_part = p.part;
 			Dealer(part.GetComponent<DamageDealer>(), (DamageDealer.elements)p.part, 25);
 			if (body)

@@ -32,6 +32,8 @@ namespace GUI
             {
                 ls[i].RefreshString();
             }
+            foreach (Tumbler tumbler in transform.root.GetComponentsInChildren<Tumbler>())
+                tumbler.Start();
             GetComponentInChildren<Text>().text = LocalizationManager.instance.GetWord("Language") + ": " + LocalizationManager.instance.GetWord("LocLang");
         }
     }

@@ -17,6 +17,7 @@ namespace Game
         private StickMan stickMan;
 
         private bool SpikesOnLevel;
+        private bool SpikesAhead;
         private bool DroppedWeapons;
         private Vector2 WeaponPos;
 
@@ -43,6 +44,8 @@ namespace Game
             if (stickMan.dead)
                 return;
 
+            // While spikes lie ahead, AvoidSpikes steers instead of the chase.
+            if (!SpikesAhead)
             if(playerTarget.position.y > transform.position.y + 3f)
                 if (Mathf.Abs(playerTarget.position.x - transform.position.x) < 1.5f)
                 {
@@ -76,7 +79,8 @@ namespace Game
                 Vector2 direction = body.velocity.normalized;
                 RaycastHit2D Hit = Physics2D.Raycast(transform.position, direction, 12f);
 
-                if (Hit.collider != null && Hit.transform.GetComponent<DamageDealer>() != null && Hit.collider.transform.tag == "Spikes")
+                SpikesAhead = Hit.collider != null && Hit.transform.GetComponent<DamageDealer>() != null && Hit.collider.transform.tag == "Spikes";
+                if (SpikesAhead)
                 {
                     vAxis = -direction.y * (Hit.point - body.position).magnitude;
                     vAxis = Mathf.Clamp(vAxis, 0f, 0.6f);

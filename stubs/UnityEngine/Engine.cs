@@ -259,7 +259,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Input.NextFrame();
 			foreach (MonoBehaviour b in Behaviours())
-				if (!b.started && b.enabled) { b.started = true; Call(b, "Start"); }
+				if (!b.started && b.enabled && b.gameObject.activeInHierarchy && !b.gameObject.destroyed) { b.started = true; Call(b, "Start"); }
 			fixedTime += Time.deltaTime;
 			while (fixedTime >= Time.fixedDeltaTime)
 			{

@@ -11,9 +11,10 @@ namespace UnityEngine
 	{
 		public virtual string name { get; set; }
 		internal bool destroyed;
+		internal virtual bool gone => destroyed;
 
-		// A destroyed object equals null and is false, as in Unity.
-		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
+		// A destroyed object, or a component of one, equals null and is false, as in Unity.
+		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.gone;
 		public static bool operator ==(Object a, Object b) => a ? ReferenceEquals(a, b) : !b;
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		internal Object Copy() => (Object)MemberwiseClone();
@@ -101,6 +102,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		internal bool awoken, started;
+		internal override bool gone => destroyed || gameObject.destroyed;
 		internal virtual void Fresh() { awoken = started = false; }
 
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
