@@ -193,11 +193,14 @@ public class Host
 		gate.linq = Setting("country-url");
 		gate.Codes = new[] { "AT", "BE", "DE", "ES", "FR", "GB", "IT", "NL", "PL", "SE" };
 		gate.PanelQ = Panel("PanelQ", canvas, false);
-		Label(gate.PanelQ, "May we show you personalised ads? Yes / No / Learn more");
+		Label(gate.PanelQ, "May we show you personalised ads?");
+		foreach (string caption in new[] { "Yes", "No", "Learn more" }) Label(Ui(caption, gate.PanelQ, typeof(Button)), caption);
 		gate.PanelY = Panel("PanelY", canvas, false);
-		Label(gate.PanelY, "Personalised ads are on. Start");
+		Label(gate.PanelY, "Personalised ads are on.");
+		Label(Ui("Start", gate.PanelY, typeof(Button)), "Start");
 		gate.PanelN = Panel("PanelN", canvas, false);
-		Label(gate.PanelN, "Personalised ads are off. Start");
+		Label(gate.PanelN, "Personalised ads are off.");
+		Label(Ui("Start", gate.PanelN, typeof(Button)), "Start");
 	}
 
 	static void Managers()

@@ -36,6 +36,8 @@ namespace UnityEngine
 			Physics2D.gravity = new Vector2(0, -9.81f);
 			Physics2D.ignored.Clear();
 			Input.touches = new Touch[0];
+			Input.next.Clear();
+			Input.touchNext = false;
 			CnControls.CnInputManager.axes.Clear();
 			AppodealAds.Unity.Api.Appodeal.initialized = false;
 			AppStore.paid = false;
