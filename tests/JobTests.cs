@@ -95,7 +95,9 @@ public class JobTests : Play
 		Assert.Matches("stickman Enemy1 .* hp 75 ", o);
 		Assert.True(Get<Camera>("Camera").orthographicSize < 4.9f);
 		Assert.Contains("\"Win!\"", Do(Repeat("frames 40\nhit Stickman(Clone)/R_Arm Enemy1/Head\n", 3) + "frames 40\nshow"));
-		Assert.Contains("text Canvas/Result/Content/Result \"Win\"", Do("frames 200\nshow"));
+		o = Do("frames 200\nshow");
+		Assert.Contains("text Canvas/Result/Content/Result \"Win\"", o);
+		Assert.Contains(" size 5.00", o);
 	}
 
 	[Fact]
