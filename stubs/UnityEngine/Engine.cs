@@ -76,14 +76,17 @@ namespace UnityEngine
 			foreach (Component c in map.Values.OfType<Component>())
 				for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object to)) f.SetValue(c, to);
-						else if (f.GetValue(c) is Array a && !(c is Transform))
+					{
+						object value = f.GetValue(c);
+						if (value is Object o && map.TryGetValue(o, out Object to)) f.SetValue(c, to);
+						else if (value is Array a && !(c is Transform))
 						{
 							var copy = (Array)a.Clone();
 							for (int i = 0; i < copy.Length; i++)
 								if (copy.GetValue(i) is Object e && map.TryGetValue(e, out Object m)) copy.SetValue(m, i);
 							f.SetValue(c, copy);
 						}
+					}
 			if (position.HasValue) { go.transform.position = position.Value; go.transform.rotation = rotation.Value; }
 			if (!loading) Activate(go);
 			return original is GameObject ? (T)(Object)go : (T)map[original];
@@ -120,11 +123,16 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToList())
 			{
 				if (!go.activeInHierarchy || go.prefab || go.destroyed) return;
-				if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
-				if (c is Behaviour b && b.enabled && go.activeInHierarchy) Call(c, "OnEnable");
+				Wake(c);
 			}
 			foreach (Transform t in go.transform.children.ToList())
 				if (t.gameObject.active) Activate(t.gameObject);
+		}
+
+		static void Wake(Component c)
+		{
+			if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
+			if (c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy) Call(c, "OnEnable");
 		}
 
 		static void Deactivate(GameObject go)
@@ -153,10 +161,7 @@ namespace UnityEngine
 
 		internal static void Added(Component c)
 		{
-			if (!Ready(c.gameObject) || !c.gameObject.activeInHierarchy) return;
-			c.awoken = true;
-			Call(c, "Awake");
-			if (c is Behaviour b && b.enabled) Call(c, "OnEnable");
+			if (Ready(c.gameObject) && c.gameObject.activeInHierarchy) Wake(c);
 		}
 
 		internal static void Enabled(Behaviour b)
