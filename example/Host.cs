@@ -389,10 +389,10 @@ public class Host
 
 	static GameObject Wall(string name, float x, float y, float width, float height)
 	{
-		GameObject go = Go(name, null, typeof(Collider2D));
+		GameObject go = Go(name, null, typeof(BoxCollider2D));
 		go.tag = "Wall";
 		go.transform.position = new Vector3(x, y);
-		go.GetComponent<Collider2D>().size = new Vector2(width, height);
+		go.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
 		return go;
 	}
 
@@ -423,7 +423,7 @@ public class Host
 
 	GameObject Weapon(string name, DamageDealer.elements type, float power)
 	{
-		GameObject go = Go(name, null, typeof(Rigidbody2D), typeof(Collider2D), typeof(HingeJoint2D), typeof(Weapon), typeof(DamageDealer));
+		GameObject go = Go(name, null, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(HingeJoint2D), typeof(Weapon), typeof(DamageDealer));
 		go.GetComponent<Weapon>().Pos = new Vector2(0.5f, 0);
 		go.GetComponent<Weapon>().Anchor = new Vector2(-0.5f, 0);
 		go.GetComponent<Rigidbody2D>().drag = 1;
@@ -443,10 +443,10 @@ public class Host
 		Rigidbody2D body = null;
 		foreach (var p in Parts)
 		{
-			GameObject part = Go(p.name, root, typeof(Rigidbody2D), typeof(Collider2D), p.part == DamageReceiver.elements.head ? typeof(SpriteRenderer) : typeof(LineRenderer), typeof(StickPart), typeof(DamageReceiver), typeof(DamageDealer));
+			GameObject part = Go(p.name, root, typeof(Rigidbody2D), typeof(BoxCollider2D), p.part == DamageReceiver.elements.head ? typeof(SpriteRenderer) : typeof(LineRenderer), typeof(StickPart), typeof(DamageReceiver), typeof(DamageDealer));
 			part.transform.localPosition = new Vector3(p.x, p.y);
 			part.GetComponent<Rigidbody2D>().drag = 2;
-			part.GetComponent<Collider2D>().size = new Vector2(0.4f, 0.4f);
+			part.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
 			part.GetComponent<DamageReceiver>().body_part = p.part;
 			Dealer(part.GetComponent<DamageDealer>(), (DamageDealer.elements)p.part, 25);
 			if (body)

@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using AppodealAds.Unity.Api;
 using Game;
 using UnityEngine;
 using Xunit;
@@ -20,6 +22,10 @@ public class JobTests : Play
 		Assert.Equal(1, PlayerPrefs.GetInt("GDPR"));
 		Launch("--country-url", reply);
 		Assert.Contains("scene MainMenu 1", Do("frames 1\nshow"));
+		File.Delete(Prefs);
+		Launch("--country-url", reply);
+		Do("frames 3\ntap Canvas/Consent OpenN\ntap Canvas/Consent StartGame\nframes 2");
+		Assert.False(Appodeal.consent);
 	}
 
 	[Fact]
@@ -157,15 +163,23 @@ public class JobTests : Play
 	{
 		Launch();
 		Do(Level1);
+		Assert.Contains("contact ignored", Do("hit Enemy1/R_Arm/Stick Enemy1/Body"));
+		// Made composite: a blade part with its own collider and a grip without one.
+		Transform stick = GameObject.Find("Enemy1/R_Arm/Stick").transform;
+		stick.GetComponent<Weapon>().composite = true;
+		new GameObject("Blade", typeof(BoxCollider2D)).transform.SetParent(stick);
+		new GameObject("Grip").transform.SetParent(stick);
 		string o = Do("hit Stickman(Clone)/R_Arm Enemy1/Head\nframes 10\nhit Stickman(Clone)/L_Arm Stick\nshow");
 		Assert.Matches(@"stickman Enemy1 .* weapons - -", o);
 		Assert.Matches(@"stickman Stickman\(Clone\) .* weapons - -", o);
 		o = Do("frames 110\nhit Stickman(Clone)/L_Arm Stick\nframes 40\nhit Stickman(Clone)/L_Arm/Stick Enemy1/Head\nframes 1\nshow");
 		Assert.Matches(@"stickman Stickman\(Clone\) .* weapons Stick -", o);
 		Assert.Matches("stickman Enemy1 .* hp 35 ", o);
+		Assert.True(Get<HingeJoint2D>("Stickman(Clone)/L_Arm/Stick").enabled);
 		o = Do("frames 60\nhit Mine Stickman(Clone)/Body\nframes 1\nshow");
 		Assert.Matches(@"stickman Stickman\(Clone\) .* hp 0 dead True", o);
 		Assert.Null(GameObject.Find("Mine"));
+		Assert.DoesNotContain("contact ignored", Do("hit Stick/Blade Stickman(Clone)/Body"));
 	}
 
 	[Fact]
@@ -184,6 +198,13 @@ public class JobTests : Play
 		Assert.Contains("text Canvas/Wave \"Wave 4\"", o);
 		Assert.Contains("\"You died!\"", o);
 		Assert.Contains("text Canvas/Result/Content/Result \"Wave reached: 4\"", Do("frames 200\nshow"));
+		Launch();
+		Do(Endless);
+		Object.FindObjectOfType<EnemiesSpawner>().curWave = 200;
+		StickMan first = Object.FindObjectsOfType<StickMan>().Single(s => s.enemy);
+		var crowded = Task.Run(() => Do($"hit Stickman(Clone)/R_Arm {Host.Path(first.gameObject)}/Head\nframes 100\nshow"));
+		Assert.True(crowded.Wait(60000), "a wave larger than the arena never finished spawning");
+		Assert.Contains("text Canvas/Wave \"Wave 201\"", crowded.Result);
 	}
 
 	[Fact]

@@ -143,7 +143,7 @@ public class RuleTests : Play
 	public void EveryTenthWaveBringsABoss()
 	{
 		Launch();
-		Do(Menu + "tap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnEndlessModeClick\nframes 20\ntap Canvas/Selector1 OnStartClick\nframes 340");
+		Do(Endless);
 		Object.FindObjectOfType<EnemiesSpawner>().curWave = 9;
 		StickMan foe = Object.FindObjectsOfType<StickMan>().Single(s => s.enemy);
 		string o = Do($"hit Stickman(Clone)/R_Arm {Host.Path(foe.gameObject)}/Head\nframes 100\nshow");

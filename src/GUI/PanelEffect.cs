@@ -23,7 +23,7 @@ namespace GUI
             yield return new WaitForSeconds(0.01f);
             while (panel_tform.position != pos)
             {
-                panel_tform.position = new Vector3(Mathf.Lerp(panel_tform.position.x, pos.x, speed), Mathf.Lerp(pos.y, 0, speed), 0);
+                panel_tform.position = new Vector3(Mathf.Lerp(panel_tform.position.x, pos.x, speed), Mathf.Lerp(panel_tform.position.y, pos.y, speed), Mathf.Lerp(panel_tform.position.z, pos.z, speed));
                 Debug.Log(panel_tform.position);
                 yield return null;
             }

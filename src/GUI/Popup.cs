@@ -42,7 +42,7 @@ namespace GUI
             endScreenPoint = startScreenPoint + new Vector3(0, distance, 0);
             xPos = startScreenPoint.x;
             yPos = Mathf.Lerp(r_tform.position.y, endScreenPoint.y, Time.deltaTime * speedUp);
-            if (xPos <= Screen.width || yPos <= Screen.height || xPos >= 0 || yPos >= 0)
+            if (xPos <= Screen.width && yPos <= Screen.height && xPos >= 0 && yPos >= 0)
             {
                 r_tform.position = new Vector3(xPos, yPos, 0);
             }

@@ -38,7 +38,7 @@ namespace GUI
                         GameData.Instance.curSoloLevel = SceneManager.GetActiveScene().buildIndex - GameData.Instance.nonLevelScenes + 1;
                         if ((SceneManager.GetActiveScene().buildIndex - GameData.Instance.nonLevelScenes + 1) % 3 == 0)
                         {
-                            switch (UnityEngine.Random.Range(0, 2))
+                            switch (UnityEngine.Random.Range(0, 3))
                             {
                                 case 0: GameData.Instance.healBoosters += 1; break;
                                 case 1: GameData.Instance.weaponBoosters += 1; break;

@@ -48,7 +48,7 @@ namespace Game
 
             Appodeal.disableLocationPermissionCheck();
             Appodeal.setTesting(false);
-            Appodeal.initialize("YOUR_APPODEAL_APP_KEY", Appodeal.INTERSTITIAL);
+            Appodeal.initialize("YOUR_APPODEAL_APP_KEY", Appodeal.INTERSTITIAL, consent);
             Appodeal.setInterstitialCallbacks(this);
         }
         void Update()

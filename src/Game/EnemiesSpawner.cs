@@ -48,7 +48,9 @@ namespace Game
             qEnemies = curWave / 10 + 1;
             ++curWave;
 
-            while (LevelManager.Instance.enemiesAlive < qEnemies)
+            // A wave larger than the free room ends its spawning after 1000 tries.
+            int tries = 0;
+            while (LevelManager.Instance.enemiesAlive < qEnemies && tries++ < 1000)
             {
                 //Spawn a boss every 10 waves, and a regular monster otherwise
                 EnemyAI[] curEnemies = FindObjectsOfType<EnemyAI>();

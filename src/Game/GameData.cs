@@ -73,7 +73,10 @@ namespace Game
             DontDestroyOnLoad(this);
 
             if (FindObjectsOfType(GetType()).Length > 1)
+            {
                 Destroy(gameObject);
+                return;
+            }
                        
             if (LoadGame())
                 CheckLevels();
@@ -92,6 +95,7 @@ namespace Game
                 {
                     tempLevs[i].name = "Level" + i.ToString();
                     tempLevs[i].onePlayer = true;
+                    tempLevs[i].twoPlayers = true;
                     tempLevs[i].locked = true;
                 }
 

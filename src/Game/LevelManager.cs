@@ -83,9 +83,12 @@ namespace Game
 				return Completed;	
 			}
 			set {
+				// Only the change to completed stops the game, so a second report adds no second
+				// end text.
+				bool stop = value && !Completed;
 				Completed = value;
 				
-				if (Completed) 
+				if (stop) 
 					StopGame(isWin);
 			}
 		}

@@ -93,13 +93,10 @@ namespace Game
 					enemy = true;	
 				}
 				
-				// Unless colorizeHead is set, head components skip every later step in this loop,
-				// not only colouring.
-				if (!colorizeHead && curComponent.transform.name.Contains("Head")) {
-					continue;
-				}
+				// Unless colorizeHead is set, head components are not coloured.
+				bool skipColor = !colorizeHead && curComponent.transform.name.Contains("Head");
 				
-				if (colorizeBody && curComponent.transform.GetComponent<StickPart>() != null) {
+				if (colorizeBody && !skipColor && curComponent.transform.GetComponent<StickPart>() != null) {
 					if (curComponent.GetType() == typeof(SpriteRenderer)) { //body colorizing
 						curComponent.transform.GetComponent<SpriteRenderer>().color = colorizeColor;
 					}
@@ -108,7 +105,7 @@ namespace Game
 					}
 				}
 				
-				if (curComponent.GetType() == typeof(Collider2D)){
+				if (curComponent is Collider2D){
 					if (L_Weapon != null){
 						Physics2D.IgnoreCollision(curComponent.GetComponent<Collider2D>(), L_Weapon.transform.GetComponent<Collider2D>(), true); //if collider is of picked weapon, do not count collision with any other stickman body part
 					}

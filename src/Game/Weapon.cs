@@ -36,7 +36,8 @@ namespace Game
                 {
                     transform.GetComponent<DamageDealer>().active = false;
                     // This must run before SetParent(null) below, while tform.root is still the
-                    // holder. Afterwards the root would be the weapon itself.
+                    // holder. Afterwards the root would be the weapon itself. Composite parts get
+                    // theirs back in the loop below.
                     colliders = tform.root.GetComponentsInChildren<Collider2D>();
                     foreach (var i in colliders)
                     {
@@ -50,7 +51,11 @@ namespace Game
                             j.tag = "Weapon";
                             if (j.GetComponent<DamageDealer>()!=null) j.GetComponent<DamageDealer>().active = false;
                             if (j.GetComponent<Collider2D>() != null)
+                            {
+                                foreach (var i in colliders)
+                                    Physics2D.IgnoreCollision(i, j.GetComponent<Collider2D>(), false);
                                 Physics2D.IgnoreCollision(j.GetComponent<Collider2D>(), tform.GetComponent<Collider2D>(), true);
+                            }
                         }
                     }
                     transform.GetComponent<HingeJoint2D>().connectedBody = null;
@@ -113,7 +118,7 @@ namespace Game
                                 colliders = tform.root.GetComponentsInChildren<Collider2D>();
                                 foreach (var k in colliders)
                                 {
-                                    Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
+                                    if (j.GetComponent<Collider2D>() != null) Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
                                 }
                             }
                         }
@@ -129,7 +134,7 @@ namespace Game
                         }
                         // Snaps to the grip offset Pos with zero local rotation, then hinges at
                         // Anchor to the arm's rigidbody.
-                        body.MovePosition(Pos);
+                        body.MovePosition(coll_tform.TransformPoint(Pos));
                         tform.localRotation = Quaternion.Euler(0, 0, 0);
                         joint.connectedBody = coll_tform.GetComponent<Rigidbody2D>();
                         joint.anchor = Anchor; joint.connectedAnchor = Vector2.zero;

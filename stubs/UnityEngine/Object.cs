@@ -178,6 +178,8 @@ namespace UnityEngine
 			}
 		}
 
+		public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
+
 		public void SetParent(Transform p)
 		{
 			Vector3 keep = position;

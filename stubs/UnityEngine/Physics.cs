@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics: Rigidbody2D integrates its forces in the fixed step, an enabled
-// joint holds its body at its anchor on the connected body, colliders without a body block bodies,
+// joint holds its body at its anchor on the connected body, colliders with no body above them block bodies,
 // Raycast hits collider boxes along the ray. Contacts come from the host, honouring IgnoreCollision.
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +31,9 @@ namespace UnityEngine
 		public void MovePosition(Vector2 p) => position = p;
 	}
 
-	public class Collider2D : Behaviour
+	public abstract class Collider2D : Behaviour { }
+
+	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
 	}
@@ -75,6 +77,7 @@ namespace UnityEngine
 
 		public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
 		{
+			if (!a || !b) throw new System.ArgumentNullException(!a ? "collider1" : "collider2");
 			if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
 			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
 		}
@@ -84,7 +87,8 @@ namespace UnityEngine
 		static (Vector2 min, Vector2 max) Box(Collider2D c)
 		{
 			Vector3 s = c.transform.lossyScale, p = c.transform.position;
-			var half = new Vector2(c.size.x * s.x / 2, c.size.y * s.y / 2);
+			Vector2 size = ((BoxCollider2D)c).size;
+			var half = new Vector2(size.x * s.x / 2, size.y * s.y / 2);
 			return ((Vector2)p - half, (Vector2)p + half);
 		}
 
@@ -117,7 +121,7 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			Rigidbody2D[] bodies = Object.FindObjectsOfType<Rigidbody2D>();
-			Collider2D[] walls = Colliders().Where(c => c.GetComponent<Rigidbody2D>() == null).ToArray();
+			Collider2D[] walls = Colliders().Where(c => c.GetComponentInParent<Rigidbody2D>() == null).ToArray();
 			foreach (Rigidbody2D b in bodies)
 			{
 				if (!b.isKinematic)
