@@ -116,9 +116,10 @@ namespace Game
                                 if (j.GetComponent<Collider2D>()!=null) Physics2D.IgnoreCollision(j.GetComponent<Collider2D>(), tform.GetComponent<Collider2D>(), true);
                                 if (j.GetComponent<DamageDealer>() != null) j.GetComponent<DamageDealer>().active = true;
                                 colliders = tform.root.GetComponentsInChildren<Collider2D>();
+                                if (j.GetComponent<Collider2D>() != null)
                                 foreach (var k in colliders)
                                 {
-                                    if (j.GetComponent<Collider2D>() != null) Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
+                                    Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
                                 }
                             }
                         }
