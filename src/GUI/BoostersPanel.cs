@@ -164,7 +164,7 @@ namespace GUI
 
         void SpawnWeapon(int WeaponID, bool InLeftHand)
         {
-            parts = (playerS.transform).GetComponentsInChildren<Transform>();
+            parts = playerS.transform.GetComponentsInChildren<Transform>();
             foreach (Transform item in parts)
             {
                 // Arms are found by the exact names L_Arm and R_Arm. Only the first match is used.

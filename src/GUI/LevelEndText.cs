@@ -15,7 +15,7 @@ namespace GUI
 
         void Start()
         {
-            r_tform = ((RectTransform)transform);
+            r_tform = (RectTransform)transform;
             startSize = r_tform.sizeDelta;
             GetComponent<Text>().color = (Game.GameData.Instance.backgroundStyle == 0) ? Color.white : Color.black;
 

@@ -33,7 +33,7 @@ namespace GUI
                 {
                     if (!Game.GameData.Instance.Levels[i].onePlayer) continue;
                 }
-                lvlButton[i] = Instantiate(buttonPrefab) as GameObject;
+                lvlButton[i] = Instantiate(buttonPrefab);
                 lvlButton[i].GetComponent<lvlButton>().sceneIndex = i + Game.GameData.Instance.nonLevelScenes;
                 lvlButton[i].transform.SetParent(transform);
                 lvlButton[i].transform.localScale = Vector3.one;

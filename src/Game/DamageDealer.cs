@@ -91,7 +91,7 @@ namespace Game
 
             if (damager_type == elements.lightsaber && coll_dmgd != null && coll_dmgd.damager_type == damager_type)
             {
-                GameObject hitParticles = Instantiate(hitParticlesPrefab, contactPos, Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal)) as GameObject;
+                GameObject hitParticles = Instantiate(hitParticlesPrefab, contactPos, Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal));
                 Destroy(hitParticles, 1f);
                 SoundManager.Instance.PlayNoDamage();
             }
@@ -100,14 +100,14 @@ namespace Game
             {
                 if (damager_type < elements.spikes && coll_dmgr.onlyForSteelArms)
                 {
-                    GameObject hitParticles = Instantiate(hitParticlesPrefab, contactPos, Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal)) as GameObject;
+                    GameObject hitParticles = Instantiate(hitParticlesPrefab, contactPos, Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal));
                     Destroy(hitParticles, 1f);
                     SoundManager.Instance.PlayNoDamage();
                 }
                 else
                 {
                     coll_dmgr.ReceiveDamage(hitPower * damage_koefs[(int)coll_dmgr.body_part]);
-                    GameObject bloodParticles = Instantiate(bloodParticlesPrefab, contactPos, Quaternion.identity) as GameObject;
+                    GameObject bloodParticles = Instantiate(bloodParticlesPrefab, contactPos, Quaternion.identity);
                     Destroy(bloodParticles, 1);
                     SoundManager.Instance.PlayHit();
 
@@ -127,7 +127,7 @@ namespace Game
 
             if (coll_dmgd != null && coll_dmgd.active && coll_dmgd.damager_type == elements.stick)
             {
-                GameObject hitParticles = Instantiate(hitParticlesPrefab, contactPos, Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal)) as GameObject;
+                GameObject hitParticles = Instantiate(hitParticlesPrefab, contactPos, Quaternion.FromToRotation(Vector3.up, coll.contacts[0].normal));
                 Destroy(hitParticles, 1f);
                 SoundManager.Instance.PlayNoDamage();
             }
@@ -155,7 +155,7 @@ namespace Game
 
         private void ShowHitText(Vector2 Pos, string Text)
         {
-            GameObject hitText = (GameObject)Instantiate(hitTextPrefab);
+            GameObject hitText = Instantiate(hitTextPrefab);
             hitText.GetComponent<Popup>().collisionPoint = Pos;
             hitText.GetComponent<Popup>().popupString = Text;
         }

@@ -43,7 +43,7 @@ namespace Game
         private void Explode(Vector3 center, float radius)
         {
             //Instantiate an explosive particles on the explosion
-            GameObject curExplosion = Instantiate(explosionPrefab, transform.position + new Vector3(0f, 0f, -0.1f), bloodParticlesPrefab.transform.rotation) as GameObject;
+            GameObject curExplosion = Instantiate(explosionPrefab, transform.position + new Vector3(0f, 0f, -0.1f), bloodParticlesPrefab.transform.rotation);
             Destroy(curExplosion, 1f);
             SoundManager.Instance.PlayExplosion();
 
@@ -52,7 +52,7 @@ namespace Game
             foreach (Rigidbody2D other in rigidbodies)
                 if (Vector2.Distance(other.transform.position, transform.position) < 4f && other.transform.tag != rootTag && other.transform.GetComponent<StickPart>() != null)
                 {
-                    GameObject blood = Instantiate(bloodParticlesPrefab, other.transform.position + new Vector3(0f, 0f, -0.1f), bloodParticlesPrefab.transform.rotation) as GameObject;
+                    GameObject blood = Instantiate(bloodParticlesPrefab, other.transform.position + new Vector3(0f, 0f, -0.1f), bloodParticlesPrefab.transform.rotation);
                     blood.transform.SetParent(coll_tform);
                     Destroy(blood, 2f);
 
