@@ -13,7 +13,7 @@ public class GetCountry : MonoBehaviour
     public GameObject PanelN;
 
     public string linq;
-    private string _return;
+    private string countryCode;
     public string[] Codes;
     private int consent;
 
@@ -44,8 +44,8 @@ public class GetCountry : MonoBehaviour
         {
             // Stats field names must match the reply's JSON keys. Only country is read.
             Stats myStats = JsonUtility.FromJson<Stats>(www.text);
-            _return = myStats.country;
-            ForRefresh();
+            countryCode = myStats.country;
+            CheckCountry();
         }
         else
         {
@@ -53,20 +53,20 @@ public class GetCountry : MonoBehaviour
         }
     }
 
-    void ForRefresh()
+    void CheckCountry()
     {
-        var IN = false;
+        var listed = false;
         // The match is exact and case-sensitive.
         for (int i = 0; i < Codes.Length; i++)
         {
-            if (_return ==Codes[i])
+            if (countryCode ==Codes[i])
             {
-                IN = true;
+                listed = true;
                 OpenQ();
                 break;
             }
         }
-        if (IN == false) StartGame();
+        if (listed == false) StartGame();
     }
 
     public void LearnMore()

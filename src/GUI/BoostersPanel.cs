@@ -119,9 +119,9 @@ namespace GUI
         {
             // Heals to full. The particles follow the player and are removed after 2 seconds.
             playerS.curhp = playerS.maxHP;
-            GameObject HealOject = Instantiate(healParticlesPrefab, playerC.transform.position, Quaternion.identity);
-            HealOject.transform.SetParent(playerC.transform);
-            Destroy(HealOject, 2f);
+            GameObject healParticles = Instantiate(healParticlesPrefab, playerC.transform.position, Quaternion.identity);
+            healParticles.transform.SetParent(playerC.transform);
+            Destroy(healParticles, 2f);
         }
 
         void PowerUp()

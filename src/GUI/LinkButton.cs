@@ -31,10 +31,10 @@ namespace GUI
             yield return www;
             if (www.isDone && string.IsNullOrEmpty(www.error))
             {
-                Texture2D textur = www.texture;
-                if (textur != null)
+                Texture2D texture = www.texture;
+                if (texture != null)
                 {
-                    Sprite sprite = Sprite.Create(textur, new Rect(0, 0, textur.width, textur.height), new Vector2(0.5f, 0.5f), 100.0f);
+                    Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100.0f);
                     image.enabled = true;
                     image.sprite = sprite;
                 }

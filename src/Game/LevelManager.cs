@@ -177,9 +177,9 @@ namespace Game
 			}
 			
 			// Placed under the Canvas found once in Start and centred on it.
-			GameObject endTextPrefab2 = Instantiate(endTextPrefab);
-			endTextPrefab2.transform.SetParent(canvas.transform);
-			RectTransform rect = endTextPrefab2.transform as RectTransform;
+			GameObject endText = Instantiate(endTextPrefab);
+			endText.transform.SetParent(canvas.transform);
+			RectTransform rect = endText.transform as RectTransform;
 			rect.anchoredPosition = new Vector3(0, 0, 0);
 		}
 		

@@ -153,15 +153,15 @@ namespace Game
 					curComponent.transform.SetParent(null);
 				}
 				if (curComponent as StickPart) {
-					StickPart temp = curComponent.GetComponent<StickPart>();
-					if (temp.breakJointOnDeath) {
-						if(temp.transform.GetComponent<LineRenderer>()) {
-						    temp.transform.GetComponent<LineRenderer>().enabled = false; //remove line rendered between parts of body
+					StickPart stickPart = curComponent.GetComponent<StickPart>();
+					if (stickPart.breakJointOnDeath) {
+						if(stickPart.transform.GetComponent<LineRenderer>()) {
+						    stickPart.transform.GetComponent<LineRenderer>().enabled = false; //remove line rendered between parts of body
 						}
-					    if(temp.transform.GetComponent<Joint2D>()) {
-						    temp.transform.GetComponent<Joint2D>().enabled = false; //remove joint
+					    if(stickPart.transform.GetComponent<Joint2D>()) {
+						    stickPart.transform.GetComponent<Joint2D>().enabled = false; //remove joint
 					    }
-						if(temp.transform.GetComponent<Rigidbody2D>()) {
+						if(stickPart.transform.GetComponent<Rigidbody2D>()) {
 							// Each breakable part with a body gets an impulse of 40 away from the
 							// root, applied at the root's position. A part sitting exactly on the
 							// root gets no push.
