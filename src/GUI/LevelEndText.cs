@@ -24,10 +24,7 @@ namespace GUI
             else if (!Game.GameData.Instance.EndlessMode && Game.GameData.Instance.TwoPlayersMode)
                 GetComponent<Text>().text = Game.LevelManager.Instance.isWin ? "Player 1 wins!" : "Player 2 wins!";
             else if (Game.GameData.Instance.EndlessMode)
-            {
-                Game.EnemiesSpawner spawner = FindObjectOfType<Game.EnemiesSpawner>();
                 GetComponent<Text>().text = "You died!";
-            }
         }
 
         void Update()

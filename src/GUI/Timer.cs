@@ -27,8 +27,7 @@ namespace GUI
             {
                 time += Time.fixedDeltaTime;
                 // One decimal place, so 12.34 seconds shows as "12.3".
-                string t = String.Format("{0:f1}", time);
-                timeTextField.text = t;
+                timeTextField.text = String.Format("{0:f1}", time);
             }
 		}
     }

@@ -117,21 +117,19 @@ namespace Game
                                 if (j.GetComponent<DamageDealer>() != null) j.GetComponent<DamageDealer>().active = true;
                                 colliders = tform.root.GetComponentsInChildren<Collider2D>();
                                 if (j.GetComponent<Collider2D>() != null)
-                                foreach (var k in colliders)
-                                {
-                                    Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
-                                }
+                                    foreach (var k in colliders)
+                                    {
+                                        Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
+                                    }
                             }
                         }
                         // Collisions ignored while the weapon lay on the ground are restored, and
                         // the list is emptied for the next drop.
                         if (ignoredColls.Count > 0)
                         {
-                            {
-                                foreach (var item in ignoredColls)
-                                    Physics2D.IgnoreCollision(tform.GetComponent<Collider2D>(), item, false);
-                                ignoredColls.Clear();
-                        }
+                            foreach (var item in ignoredColls)
+                                Physics2D.IgnoreCollision(tform.GetComponent<Collider2D>(), item, false);
+                            ignoredColls.Clear();
                         }
                         // Snaps to the grip offset Pos with zero local rotation, then hinges at
                         // Anchor to the arm's rigidbody.
