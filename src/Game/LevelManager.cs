@@ -180,7 +180,7 @@ namespace Game
 			GameObject endText = Instantiate(endTextPrefab);
 			endText.transform.SetParent(canvas.transform);
 			RectTransform rect = endText.transform as RectTransform;
-			rect.anchoredPosition = new Vector3(0, 0, 0);
+			rect.anchoredPosition = Vector2.zero;
 		}
 		
 		public void CheckForWin () {

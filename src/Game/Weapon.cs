@@ -134,7 +134,7 @@ namespace Game
                         // Snaps to the grip offset Pos with zero local rotation, then hinges at
                         // Anchor to the arm's rigidbody.
                         body.MovePosition(coll_tform.TransformPoint(Pos));
-                        tform.localRotation = Quaternion.Euler(0, 0, 0);
+                        tform.localRotation = Quaternion.identity;
                         joint.connectedBody = coll_tform.GetComponent<Rigidbody2D>();
                         joint.anchor = Anchor; joint.connectedAnchor = Vector2.zero;
                         joint.enabled = true;
