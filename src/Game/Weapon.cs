@@ -113,14 +113,16 @@ namespace Game
                             foreach (var j in wpTforms)
                             {
                                 j.tag = coll_tform.tag;
-                                if (j.GetComponent<Collider2D>()!=null) Physics2D.IgnoreCollision(j.GetComponent<Collider2D>(), tform.GetComponent<Collider2D>(), true);
                                 if (j.GetComponent<DamageDealer>() != null) j.GetComponent<DamageDealer>().active = true;
                                 colliders = tform.root.GetComponentsInChildren<Collider2D>();
                                 if (j.GetComponent<Collider2D>() != null)
+                                {
+                                    Physics2D.IgnoreCollision(j.GetComponent<Collider2D>(), tform.GetComponent<Collider2D>(), true);
                                     foreach (var k in colliders)
                                     {
                                         Physics2D.IgnoreCollision(k, j.GetComponent<Collider2D>(), true);
                                     }
+                                }
                             }
                         }
                         // Collisions ignored while the weapon lay on the ground are restored, and
