@@ -170,7 +170,7 @@ namespace UnityEngine
 		// Rotation is kept, not composed: positions follow the parents' positions and scales.
 		public Vector3 position
 		{
-			get => parent == null ? localPosition : parent.position + Vector3.Scale(parent.lossyScale, localPosition);
+			get => parent == null ? localPosition : parent.TransformPoint(localPosition);
 			set
 			{
 				Vector3 s = parent == null ? Vector3.one : parent.lossyScale, d = parent == null ? value : value - parent.position;

@@ -145,7 +145,7 @@ namespace UnityEngine
 			{
 				Rigidbody2D b = j.GetComponent<Rigidbody2D>();
 				if (!j.enabled || !j.connectedBody || b == null) continue;
-				b.position = j.connectedBody.position + (Vector2)Vector3.Scale(j.connectedBody.transform.lossyScale, j.connectedAnchor) - (Vector2)Vector3.Scale(b.transform.lossyScale, j.anchor);
+				b.position = (Vector2)j.connectedBody.transform.TransformPoint(j.connectedAnchor) - (Vector2)Vector3.Scale(b.transform.lossyScale, j.anchor);
 				b.velocity = j.connectedBody.velocity;
 			}
 		}
