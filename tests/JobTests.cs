@@ -48,7 +48,7 @@ public class JobTests : Play
 		Assert.DoesNotContain("sound SoundManager", o);
 		Assert.Contains("OpenURL https://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID", o);
 		Assert.Contains("OpenURL https://m.facebook.com/groups/YOUR_GROUP_ID/", o);
-		o = Do("tap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnContinueClick\nframes 330\nhit Stickman(Clone)/R_Arm Enemy1/Head\nframes 1\nshow");
+		o = Do(Continue + "hit Stickman(Clone)/R_Arm Enemy1/Head\nframes 1\nshow");
 		Assert.DoesNotContain("sound SoundManager", o);
 		Assert.Matches("sound MusicManager Music[123] muted", o);
 		Assert.True(Get<AudioSource>("Stickman(Clone)/Body").mute);
@@ -229,7 +229,7 @@ public class JobTests : Play
 		Do(Menu);
 		Assert.Equal(new[] { false, true, true, true }, GameData.Instance.Levels.Select(l => l.locked));
 		Assert.Equal(3, GameData.Instance.healBoosters + GameData.Instance.weaponBoosters + GameData.Instance.powerBoosters);
-		Do("tap Canvas/MainMenu optionsPanelClick\nframes 20\ntap Canvas/Options/Sound OnRightClick\ntap Canvas/Options OnBackClick\ntap Canvas/MainMenu stylePanelClick\ntap Canvas/Style OnColorThemeClick\ntap Canvas/Style OnBackClick\ntap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnContinueClick\nframes 330\n" + Win);
+		Do("tap Canvas/MainMenu optionsPanelClick\nframes 20\ntap Canvas/Options/Sound OnRightClick\ntap Canvas/Options OnBackClick\ntap Canvas/MainMenu stylePanelClick\ntap Canvas/Style OnColorThemeClick\ntap Canvas/Style OnBackClick\n" + Continue + Win);
 		Assert.DoesNotContain("curSoloLevel", File.ReadAllText(Prefs));
 		string o = Launch() + Do(Menu + "show");
 		Assert.Contains("sprite Background Color", o);

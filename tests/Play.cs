@@ -12,7 +12,8 @@ using Xunit;
 public abstract class Play : IDisposable
 {
 	protected const string Menu = "frames 4\n";
-	protected const string Level1 = Menu + "tap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnContinueClick\nframes 330\n";
+	protected const string Continue = "tap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnContinueClick\nframes 330\n";
+	protected const string Level1 = Menu + Continue;
 	protected const string Endless = Menu + "tap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnEndlessModeClick\nframes 20\ntap Canvas/Selector1 OnStartClick\nframes 340\n";
 	protected static readonly string Win = Repeat("hit Stickman(Clone)/R_Arm Enemy1/Head\nframes 40\n", 4) + "frames 200\n";
 	protected static readonly string Lose = Repeat("hit Enemy1/R_Arm Stickman(Clone)/Head\nframes 40\n", 4) + "frames 200\n";

@@ -106,7 +106,7 @@ public class RuleTests : Play
 		Launch();
 		Do(Menu);
 		GameData.Instance.curSoloLevel = 2;
-		Do("tap Canvas/MainMenu _1PlayerClick\ntap Canvas/1Player OnContinueClick\nframes 330\ntap Canvas/BoostersPanel onPowerUpClick\n"
+		Do(Continue + "tap Canvas/BoostersPanel onPowerUpClick\n"
 			+ string.Concat(new[] { "Enemy1", "Enemy2", "Enemy3" }.Select(e => Repeat($"hit Stickman(Clone)/R_Arm {e}/Head\nframes 40\n", 2))) + "frames 200");
 		Assert.False(GameData.Instance.Levels[3].locked);
 		Assert.Equal(3, GameData.Instance.healBoosters + GameData.Instance.weaponBoosters);
